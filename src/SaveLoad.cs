@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
-using Ionic.Zlib;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

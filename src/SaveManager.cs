@@ -1,10 +1,8 @@
 using System;
 using UniRx;
 using System.Linq;
-using Pixelplacement;
 using UnityEngine;
 using System.Collections.Generic;
-using CatQuest.Data.Static;
 
 
 /// <summary>

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the enemies' behaviour trees, which no reset changes.
+/// </summary>
+public class AIBehaviourManager : MonoBehaviour
+{
+	public void Reset ()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ChestTrigger : MonoBehaviour
+{
+	public ChestData data;
+}

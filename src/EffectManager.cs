@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the world's visual effects; none outlives a reset.
+/// </summary>
+public class EffectManager : MonoBehaviour
+{
+	public void Reset ()
+	{
+	}
+}

@@ -1,0 +1,4 @@
+public class Enemy
+{
+	public EnemyData data;
+}

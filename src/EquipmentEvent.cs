@@ -1,0 +1,12 @@
+public struct EquipmentEvent : IGameStreamEvent
+{
+	public enum EventType
+	{
+		Obtained,
+		Upgraded,
+		Equipped,
+		Unequipped,
+	}
+
+	public EventType type;
+}

@@ -1,0 +1,5 @@
+public enum FontType
+{
+	Primary,
+	Secondary,
+}

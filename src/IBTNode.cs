@@ -1,0 +1,6 @@
+/// <summary>
+/// A node of an enemy behaviour tree.
+/// </summary>
+public interface IBTNode
+{
+}

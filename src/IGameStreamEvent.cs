@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the events that GameStream carries.
+/// </summary>
+public interface IGameStreamEvent
+{
+}

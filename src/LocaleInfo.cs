@@ -1,0 +1,7 @@
+namespace Localization
+{
+	public class LocaleInfo
+	{
+		public string code;
+	}
+}

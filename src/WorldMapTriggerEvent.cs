@@ -1,0 +1,10 @@
+public struct WorldMapTriggerEvent : IGameStreamEvent
+{
+	public enum EventType
+	{
+		ENTER,
+		EXIT,
+	}
+
+	public EventType type;
+}

@@ -1,0 +1,110 @@
+// Stand-in for DOTween: Tween/Tweener timing, loops, callbacks and the chainable settings.
+using System;
+using DG.Tweening.Core;
+
+namespace DG.Tweening
+{
+    public abstract class Tween
+    {
+        internal UnityEngine.Object target;
+        internal float duration, elapsed;
+        internal int loops = 1;
+        internal LoopType loopType;
+        internal Ease ease = DOTween.defaultEaseType;
+        internal TweenCallback onStart, onComplete;
+        internal bool started, completed, killed;
+        internal Action startup;
+        // (eased progress within the loop, whole end-start offsets to add for Incremental loops)
+        internal Action<float, int> apply;
+
+        public bool IsPlaying() { return !killed && !completed; }
+
+        public float ElapsedPercentage(bool includeLoops = true)
+        {
+            if (completed) return 1f;
+            if (duration <= 0f) return 0f;
+            if (includeLoops && loops > 0) return Math.Clamp(elapsed / (duration * loops), 0f, 1f);
+            return (elapsed % duration) / duration;
+        }
+
+        public void Complete()
+        {
+            if (killed || completed) return;
+            if (loops < 0 || Dead()) { Kill(); return; }
+            if (!Begin()) return;
+            Finish();
+        }
+
+        public void Kill(bool complete = false)
+        {
+            if (killed) return;
+            if (complete && !completed) Complete();
+            killed = true;
+            TweenManager.Remove(this);
+        }
+
+        bool Begin()
+        {
+            if (started) return true;
+            started = true;
+            startup();
+            onStart?.Invoke();
+            return !killed && !completed;
+        }
+
+        void Finish()
+        {
+            Show(1f, Math.Max(loops, 1) - 1);
+            completed = killed = true;
+            TweenManager.Remove(this);
+            onComplete?.Invoke();
+        }
+
+        bool Dead() { return (object)target != null && target == null; }
+
+        void Show(float p, int loop)
+        {
+            if (loopType == LoopType.Yoyo && (loop & 1) == 1) p = 1f - p;
+            apply(TweenManager.Evaluate(ease, p), loopType == LoopType.Incremental ? loop : 0);
+        }
+
+        internal void Tick(float dt)
+        {
+            if (Dead()) { Kill(); return; }
+            if (!Begin()) return;
+            elapsed += dt;
+            if (loops >= 0 && elapsed >= duration * Math.Max(loops, 1)) { Finish(); return; }
+            if (duration <= 0f) { Show(1f, 0); return; }
+            int loop = (int)(elapsed / duration);
+            Show((elapsed - loop * duration) / duration, loop);
+        }
+    }
+
+    public class Tweener : Tween
+    {
+        internal Tweener(UnityEngine.Object target, float duration, Action startup, Action<float, int> apply)
+        {
+            this.target = target; this.duration = duration; this.startup = startup; this.apply = apply;
+            TweenManager.Add(this);
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.ease = ease == Ease.Unset ? DOTween.defaultEaseType : ease;
+            return t;
+        }
+
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        {
+            t.loops = loops < 0 ? -1 : Math.Max(loops, 1);
+            t.loopType = loopType;
+            return t;
+        }
+
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+    }
+}
