@@ -93,6 +93,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            logMessageReceived = null;
             isQuitting = false;
             openedURLs.Clear();
             targetFrameRate = -1;

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game afresh, as the example does, with its own data folder; an exception
+/// logged by the engine fails the test.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    readonly List<string> exceptions = new List<string>();
+
+    protected GameTest()
+    {
+        Application.persistentDataPath = dataDir;
+    }
+
+    protected Game StartGame(string scene = null, bool mobile = false)
+    {
+        Game game = GameWorld.Build(mobile);
+        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
+        if (scene != null) ChangeScene(scene);
+        return game;
+    }
+
+    protected static void ChangeScene(string scene)
+    {
+        Game.instance.sceneManager.ChangeScene(scene, null, null);
+        Host.Run(0.1f);
+    }
+
+    protected static T Find<T>() where T : Component
+    {
+        foreach (GameObject root in Host.RootObjects)
+        {
+            T found = root.GetComponentInChildren<T>(true);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    protected static string SavePath(string file = "save.dat") { return Path.Combine(Application.persistentDataPath, file); }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Assert.Empty(exceptions);
+    }
+}
