@@ -158,5 +158,11 @@ public class MessagePanel : MonoBehaviour
 		return ended;
 	}
 
+	// Return if the panel has finished showing and takes input
+	public bool IsShowing()
+	{
+		return isShowing;
+	}
+
 	#endregion
 }

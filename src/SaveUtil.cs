@@ -70,7 +70,7 @@ public class SaveUtil
 		if (File.Exists(path))
 		{
 			// make a backup
-			String bkupPath = Path.Combine(SaveUtil.GetPersistentDataPath(), "save.dat.bak");
+			String bkupPath = path + ".bak";
 			if (File.Exists(bkupPath)) 
 			{
 				File.Delete(bkupPath);

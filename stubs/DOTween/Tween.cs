@@ -4,6 +4,21 @@ using DG.Tweening.Core;
 
 namespace DG.Tweening
 {
+    /// <summary>Queries that, as in the library, also take a null tween.</summary>
+    public static class TweenExtensions
+    {
+        public static bool IsPlaying(this Tween t) { return t != null && !t.killed && !t.completed; }
+
+        public static float ElapsedPercentage(this Tween t, bool includeLoops = true)
+        {
+            if (t == null) return 0f;
+            if (t.completed) return 1f;
+            if (t.duration <= 0f) return 0f;
+            if (includeLoops && t.loops > 0) return Math.Clamp(t.elapsed / (t.duration * t.loops), 0f, 1f);
+            return (t.elapsed % t.duration) / t.duration;
+        }
+    }
+
     public abstract class Tween
     {
         internal UnityEngine.Object target;
@@ -16,16 +31,6 @@ namespace DG.Tweening
         internal Action startup;
         // (eased progress within the loop, whole end-start offsets to add for Incremental loops)
         internal Action<float, int> apply;
-
-        public bool IsPlaying() { return !killed && !completed; }
-
-        public float ElapsedPercentage(bool includeLoops = true)
-        {
-            if (completed) return 1f;
-            if (duration <= 0f) return 0f;
-            if (includeLoops && loops > 0) return Math.Clamp(elapsed / (duration * loops), 0f, 1f);
-            return (elapsed % duration) / duration;
-        }
 
         public void Complete()
         {
