@@ -8,13 +8,13 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts the game afresh, as the example does, with its own data folder; an exception
-/// logged by the engine fails the test.
+/// Each test starts the game afresh, as the example does, with its own data folder; what the
+/// engine logs is kept, and an exception logged fails the test.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-    readonly List<string> exceptions = new List<string>();
+    protected readonly List<(LogType type, string message, string stack)> logged = new List<(LogType, string, string)>();
 
     protected GameTest()
     {
@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
     protected Game StartGame(string scene = null, bool mobile = false)
     {
         Game game = GameWorld.Build(mobile);
-        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
+        Application.logMessageReceived += (message, stack, type) => logged.Add((type, message, stack));
         if (scene != null) ChangeScene(scene);
         return game;
     }
@@ -45,11 +45,16 @@ public abstract class GameTest : IDisposable
         return null;
     }
 
+    protected List<string> Logged(LogType type)
+    {
+        return logged.FindAll(l => l.type == type).ConvertAll(l => l.message);
+    }
+
     protected static string SavePath(string file = "save.dat") { return Path.Combine(Application.persistentDataPath, file); }
 
     public void Dispose()
     {
         Host.Reset();
-        Assert.Empty(exceptions);
+        Assert.Empty(logged.FindAll(l => l.type == LogType.Exception).ConvertAll(l => l.message + "\n" + l.stack));
     }
 }

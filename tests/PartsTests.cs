@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using Rewired;
 using Rewired.Data.Mapping;
@@ -10,15 +9,6 @@ using static Example.GameWorld;
 
 public class PartsTests : GameTest
 {
-    readonly List<string> errors = new List<string>();
-
-    Game StartCapturing()
-    {
-        Game game = StartGame();
-        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
-        return game;
-    }
-
     static GameObject Child(string name, GameObject parent)
     {
         var go = new GameObject(name, typeof(RectTransform));
@@ -45,9 +35,9 @@ public class PartsTests : GameTest
     [Fact]
     public void UnknownNpcLogsAnErrorAndGivesNull()
     {
-        Game game = StartCapturing();
+        Game game = StartGame();
         Assert.Null(game.npcManager.GetNPC("NPC_Nobody"));
-        Assert.Contains(errors, e => e.Contains("NPC_Nobody"));
+        Assert.Contains(Logged(LogType.Error), e => e.Contains("NPC_Nobody"));
     }
 
     [Fact]
@@ -61,9 +51,9 @@ public class PartsTests : GameTest
     [Fact]
     public void UnknownTownLogsAnErrorAndGivesNull()
     {
-        Game game = StartCapturing();
+        Game game = StartGame();
         Assert.Null(game.townManager.GetTown("Town_Nowhere"));
-        Assert.Contains(errors, e => e.Contains("Town_Nowhere"));
+        Assert.Contains(Logged(LogType.Error), e => e.Contains("Town_Nowhere"));
     }
 
     [Fact]

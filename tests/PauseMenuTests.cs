@@ -247,6 +247,6 @@ public class PauseMenuTests : GameTest
         appended("InvalidOperationException: second failure");
 
         // Logged on purpose: not a failure.
-        ((List<string>)Get(this, "exceptions")).RemoveAll(e => e.Contains("second failure"));
+        logged.RemoveAll(l => l.message.Contains("second failure"));
     }
 }

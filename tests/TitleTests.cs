@@ -232,11 +232,8 @@ public class TitleTests : GameTest
     public void UnsupportedLanguageWarnsAndChangesNothing()
     {
         StartTitle();
-        var warnings = new List<string>();
-        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Warning) warnings.Add(message); };
-
         LocalizationManager.instance.SetLanguage("de");
-        Assert.Contains(warnings, w => w.Contains("de") && w.Contains("not supported"));
+        Assert.Contains(Logged(LogType.Warning), w => w.Contains("de") && w.Contains("not supported"));
         Assert.Equal("en", LocalizationManager.instance.currentLanguage);
         Assert.Equal("New Game", Entry("newGameText").text);
         Assert.Equal("", PlayerPrefs.GetString("Language"));
