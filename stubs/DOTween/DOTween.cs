@@ -6,7 +6,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InCubic, OutCubic, InExpo, OutExpo, InBack, OutBack }
+    public enum Ease { Unset, Linear, OutQuad, InCubic, OutExpo, OutBack }
 
     public sealed class DOTweenInitSettings
     {

@@ -46,13 +46,9 @@ namespace DG.Tweening.Core
             float u = t - 1f;
             switch (e)
             {
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return t * (2f - t);
                 case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return u * u * u + 1f;
-                case Ease.InExpo: return t <= 0f ? 0f : MathF.Pow(2f, 10f * u);
                 case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
-                case Ease.InBack: return t * t * ((s + 1f) * t - s);
                 case Ease.OutBack: return u * u * ((s + 1f) * u + s) + 1f;
                 default: return t;
             }
