@@ -1,7 +1,9 @@
 // Starts the game as the engine would and drives it from standard input, one line a step:
 // an input action's name (pressed for one frame), "wait SECONDS", "click TEXT",
-// "controller on"/"controller off", "pause"/"resume". After each step it prints the scene and the
-// shown texts ("> " marks the highlighted one). It ends on Application.Quit or end of input.
+// "controller on"/"controller off", "pause"/"resume", "scene NAME" (the scene change that ends
+// an engine scene). GAME_MOBILE=1 builds the phone build's GuiSystem. After each step it prints
+// the scene and the shown texts ("> " marks the highlighted one). It ends on Application.Quit or
+// end of input.
 using System;
 using System.Globalization;
 using TMPro;
@@ -16,7 +18,7 @@ namespace Example
             string firstScene = args.Length > 0 ? args[0] : "Title";
             string dataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
             if (!string.IsNullOrEmpty(dataDir)) Application.persistentDataPath = dataDir;
-            GameWorld.Build();
+            GameWorld.Build(Environment.GetEnvironmentVariable("GAME_MOBILE") == "1");
             Game.instance.sceneManager.ChangeScene(firstScene, null, null);
             Settle();
             Print();
@@ -54,6 +56,9 @@ namespace Example
                 case "pause":
                 case "resume":
                     Host.SendApplicationPause(words[0] == "pause");
+                    break;
+                case "scene":
+                    Game.instance.sceneManager.ChangeScene(rest, null, null);
                     break;
                 default:
                     GameWorld.Press(line);
