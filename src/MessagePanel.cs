@@ -158,11 +158,5 @@ public class MessagePanel : MonoBehaviour
 		return ended;
 	}
 
-	// Return if the panel has finished showing and takes input
-	public bool IsShowing()
-	{
-		return isShowing;
-	}
-
 	#endregion
 }

@@ -2,8 +2,8 @@ using UniRx;
 using UnityEngine;
 
 /// <summary>
-/// Holds the message panel and hands it UI_NEXT while a message is shown and the panel has
-/// finished showing: the next line while the message has not ended, else the panel hides.
+/// Holds the message panel and hands it UI_NEXT while a message is shown: the next line while
+/// the message has not ended, else the panel hides.
 /// </summary>
 public class PanelSystem : MonoBehaviour
 {
@@ -24,7 +24,7 @@ public class PanelSystem : MonoBehaviour
 			.AddTo (this);
 
 		Game.gameStream.EventsOfType<PlayerAction> ()
-			.Where (a => a.type == PlayerAction.ActionType.UI_NEXT && isMessageShown && m_MessagePanel.IsShowing ())
+			.Where (a => a.type == PlayerAction.ActionType.UI_NEXT && isMessageShown)
 			.Subscribe (a =>
 			{
 				if (!m_MessagePanel.HasEnded ())

@@ -511,9 +511,7 @@ public class SaveManager : MonoBehaviour
 	{
 		if (pause)
 		{
-			bool isDirty = IsDirty;
 			UpdateSave(resumeSaveObject);
-			IsDirty = isDirty;
 			SaveUtil.Save(RESUME_FILE_NAME, resumeSaveObject);
 		}
 		else

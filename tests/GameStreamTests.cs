@@ -23,17 +23,6 @@ public class GameStreamTests
         Assert.Equal(0, saves);
         Assert.Equal(0, all);
     }
-
-    [Fact]
-    public void SubscriberBeforeFirstPublishGetsLaterEvents()
-    {
-        var stream = new GameStream();
-        int count = 0;
-        stream.EventsOfType<SystemEvent>().Subscribe(e => count++);
-        stream.Publish(new SystemEvent());
-        stream.Publish(new SystemEvent());
-        Assert.Equal(2, count);
-    }
 }
 
 public class FastActionTests

@@ -35,6 +35,12 @@ public abstract class GameTest : IDisposable
         Host.Run(0.1f);
     }
 
+    protected static void ConnectController()
+    {
+        Rewired.ReInput.controllers.joystickCount = 1;
+        Host.Frame();
+    }
+
     protected static T Find<T>() where T : Component
     {
         foreach (GameObject root in Host.RootObjects)

@@ -9,13 +9,6 @@ using static Example.GameWorld;
 
 public class PartsTests : GameTest
 {
-    static GameObject Child(string name, GameObject parent)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     [Fact]
     public void NpcIsPreparedInactiveUnderPanelSystemAndActivatedOnRequest()
     {
@@ -63,9 +56,9 @@ public class PartsTests : GameTest
         var go = new GameObject("Orb", typeof(RectTransform));
         go.SetActive(false);
         SkillOrb3 orb = go.AddComponent<SkillOrb3>();
-        SpriteRenderer icon = Child("Skill", go).AddComponent<SpriteRenderer>();
-        SpriteRenderer ring = Child("Ring", go).AddComponent<SpriteRenderer>();
-        TextMeshPro cost = Child("Cost", go).AddComponent<TextMeshPro>();
+        SpriteRenderer icon = Child("Skill", go.transform).AddComponent<SpriteRenderer>();
+        SpriteRenderer ring = Child("Ring", go.transform).AddComponent<SpriteRenderer>();
+        TextMeshPro cost = Child("Cost", go.transform).AddComponent<TextMeshPro>();
         Set(orb, "skillSprite", icon);
         Set(orb, "ringSprite", ring);
         Set(orb, "costText", cost);
@@ -155,8 +148,7 @@ public class PartsTests : GameTest
         Assert.Same(StickA, ControllerGlyphs.GetGlyph(Stick, 9, AxisRange.Full));
         Assert.Same(PadB, ControllerGlyphs.GetGlyph(unknown, 1, AxisRange.Full));
 
-        ReInput.controllers.joystickCount = 1;
-        Host.Frame();
+        ConnectController();
         Assert.Same(StickB, ControllerGlyphs.GetGlyph(Stick, 9, AxisRange.Full));
         Assert.Same(StickB, ControllerGlyphs.GetGlyph(unknown, 1, AxisRange.Full));
     }

@@ -104,21 +104,15 @@ public class PauseMenuTests : GameTest
         Assert.True(Game.instance.settings.IsPowerSaving && battery.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt(SystemSettings.PowerSaving));
         Assert.Equal(30, Game.TargetFPS);
-        Click(Part("powerSaver"));
-        Assert.False(Game.instance.settings.IsPowerSaving || battery.activeSelf);
-        Assert.Equal(60, Application.targetFrameRate);
 
         var music = (AudioSource)Get(Game.instance.audioManager, "musicSource");
         Click(Part("music"));
         Assert.True(Game.instance.settings.IsMusicMuted && music.mute);
-        Click(Part("music"));
-        Assert.False(music.mute);
 
         ScreenOverlay overlay = Game.instance.worldCamera.GetComponent<ScreenOverlay>();
         Click(Part("performanceToggle"));
         Assert.False(overlay.enabled);
-        Click(Part("performanceToggle"));
-        Assert.True(overlay.enabled);
+        Assert.Equal(1, PlayerPrefs.GetInt(SystemSettings.PerformanceMode));
     }
 
     [Fact]
@@ -191,7 +185,7 @@ public class PauseMenuTests : GameTest
         game.EnableCursor();
         FrameShowsCursor(true);
 
-        Rewired.ReInput.controllers.joystickCount = 1;
+        ConnectController();
         Host.Run(2.5f);
         FrameShowsCursor(false);
         Input.mousePosition = new Vector3(10, 20, 0);

@@ -26,12 +26,6 @@ public class TitleTests : GameTest
         ChangeScene("Title");
     }
 
-    static void ConnectController()
-    {
-        Rewired.ReInput.controllers.joystickCount = 1;
-        Host.Frame();
-    }
-
     static void OpenSettings()
     {
         Click(Entry("settingsText").gameObject);
