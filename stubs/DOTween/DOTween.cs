@@ -4,9 +4,9 @@ using DG.Tweening.Core;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease { Unset, Linear, OutQuad, InCubic, OutExpo, OutBack }
+    public enum LogBehaviour { Verbose }
+    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, OutQuad, InCubic, OutExpo, OutBack }
 
     public sealed class DOTweenInitSettings
     {
@@ -21,6 +21,6 @@ namespace DG.Tweening
         public static DOTweenInitSettings Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) => new DOTweenInitSettings();
 
         // Kills every tween without firing callbacks; returns how many were alive.
-        public static int KillAll(bool complete = false) => TweenManager.KillAll(complete);
+        public static int KillAll() => TweenManager.KillAll();
     }
 }

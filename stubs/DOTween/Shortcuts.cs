@@ -11,9 +11,9 @@ namespace DG.Tweening
         static Tweener Vec(Transform tr, bool scale, Func<Vector3, Vector3> end, float duration)
         {
             Vector3 a = default(Vector3), b = a;
-            return new Tweener(tr, duration, () => { a = scale ? tr.localScale : tr.localPosition; b = end(a); }, (t, inc) =>
+            return new Tweener(tr, duration, () => { a = scale ? tr.localScale : tr.localPosition; b = end(a); }, t =>
             {
-                Vector3 v = Vector3.LerpUnclamped(a, b, t) + (b - a) * inc;
+                Vector3 v = Vector3.LerpUnclamped(a, b, t);
                 if (scale) tr.localScale = v; else tr.localPosition = v;
             });
         }
@@ -27,12 +27,12 @@ namespace DG.Tweening
         public static Tweener DOText(this TMPro.TMP_Text target, string endValue, float duration)
         {
             endValue = endValue ?? "";
-            return new Tweener(target, duration, () => { }, (t, inc) => target.text =
+            return new Tweener(target, duration, () => { }, t => target.text =
                 endValue.Substring(0, (int)MathF.Round(Math.Clamp(t, 0f, 1f) * endValue.Length, MidpointRounding.AwayFromZero)));
         }
 
         // Kills the tweens whose target is this component or its transform.
-        public static int DOKill(this Component target, bool complete = false) =>
-            (object)target == null ? 0 : TweenManager.KillTarget(target, target.transform, complete);
+        public static int DOKill(this Component target) =>
+            (object)target == null ? 0 : TweenManager.KillTarget(target, target.transform);
     }
 }

@@ -29,8 +29,8 @@ namespace DG.Tweening
         internal TweenCallback onStart, onComplete;
         internal bool started, completed, killed;
         internal Action startup;
-        // (eased progress within the loop, whole end-start offsets to add for Incremental loops)
-        internal Action<float, int> apply;
+        // (eased progress within the loop)
+        internal Action<float> apply;
 
         public void Complete()
         {
@@ -40,10 +40,9 @@ namespace DG.Tweening
             Finish();
         }
 
-        public void Kill(bool complete = false)
+        public void Kill()
         {
             if (killed) return;
-            if (complete && !completed) Complete();
             killed = true;
             TweenManager.Remove(this);
         }
@@ -70,7 +69,7 @@ namespace DG.Tweening
         void Show(float p, int loop)
         {
             if (loopType == LoopType.Yoyo && (loop & 1) == 1) p = 1f - p;
-            apply(TweenManager.Evaluate(ease, p), loopType == LoopType.Incremental ? loop : 0);
+            apply(TweenManager.Evaluate(ease, p));
         }
 
         internal void Tick(float dt)
@@ -87,7 +86,7 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
-        internal Tweener(UnityEngine.Object target, float duration, Action startup, Action<float, int> apply)
+        internal Tweener(UnityEngine.Object target, float duration, Action startup, Action<float> apply)
         {
             this.target = target; this.duration = duration; this.startup = startup; this.apply = apply;
             TweenManager.Add(this);
@@ -98,7 +97,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease == Ease.Unset ? DOTween.defaultEaseType : ease;
+            t.ease = ease;
             return t;
         }
 

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { Left, Center, Right, Justified }
+    public enum TextAlignmentOptions { Left, Center }
 
     public class TMP_FontAsset : ScriptableObject
     {
@@ -26,7 +26,6 @@ namespace TMPro
         public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
         public TextAlignmentOptions alignment { get { return m_textAlignment; } set { m_textAlignment = value; } }
         public TMP_FontAsset font { get { return m_fontAsset; } set { m_fontAsset = value; } }
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class TextMeshProUGUI : TMP_Text { }

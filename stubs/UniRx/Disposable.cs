@@ -26,20 +26,11 @@ namespace UniRx
         readonly List<IDisposable> items = new List<IDisposable>();
 
         public bool IsDisposed { get; private set; }
-        public int Count => items.Count;
 
         public void Add(IDisposable item)
         {
             if (IsDisposed) item?.Dispose();
             else if (item != null) items.Add(item);
-        }
-
-        /// <summary>Removes the item and disposes it.</summary>
-        public bool Remove(IDisposable item)
-        {
-            if (!items.Remove(item)) return false;
-            item.Dispose();
-            return true;
         }
 
         /// <summary>Disposes the items but stays usable.</summary>

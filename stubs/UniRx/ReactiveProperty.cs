@@ -7,7 +7,7 @@ namespace UniRx
 {
     /// <summary>A value that notifies when it changes; a subscriber gets the current value at once.</summary>
     [Serializable]
-    public class ReactiveProperty<T> : IObservable<T>, IDisposable
+    public class ReactiveProperty<T> : IObservable<T>
     {
         [SerializeField] T value;
         [NonSerialized] Subject<T> changed;
@@ -32,16 +32,6 @@ namespace UniRx
             observer.OnNext(value);
             return subscription;
         }
-
-        /// <summary>Completes the current subscribers.</summary>
-        public void Dispose()
-        {
-            Subject<T> s = changed;
-            changed = null;
-            s?.OnCompleted();
-        }
-
-        public override string ToString() => value?.ToString() ?? "null";
     }
 
     [Serializable]

@@ -11,8 +11,6 @@ namespace UniRx
         bool stopped, disposed;
         Exception error;
 
-        public bool HasObservers => observers.Count > 0;
-
         public void OnNext(T value)
         {
             if (!stopped) foreach (IObserver<T> o in observers.ToArray()) o.OnNext(value);

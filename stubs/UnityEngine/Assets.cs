@@ -17,7 +17,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
         public int sortingOrder;
     }
@@ -51,7 +50,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool mute;
         public bool loop;
         public bool isPlaying { get; private set; }
@@ -78,7 +76,6 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
             if (type == typeof(Sprite)) return new Sprite(name);
-            if (type == typeof(AudioClip)) return new AudioClip(name);
             return null;
         }
 

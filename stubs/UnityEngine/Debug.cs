@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public interface ILogHandler
     {
@@ -54,7 +54,6 @@ namespace UnityEngine
         public static void Log(object message) { Send(LogType.Log, message); }
         public static void LogWarning(object message) { Send(LogType.Warning, message); }
         public static void LogError(object message) { Send(LogType.Error, message); }
-        public static void LogFormat(string format, params object[] args) { logger.LogFormat(LogType.Log, null, format, args); }
         public static void LogWarningFormat(string format, params object[] args) { logger.LogFormat(LogType.Warning, null, format, args); }
         public static void LogErrorFormat(string format, params object[] args) { logger.LogFormat(LogType.Error, null, format, args); }
         public static void LogException(Exception exception) { logger.LogException(exception, null); }

@@ -10,24 +10,17 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float seconds)
         {
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
-            unscaledTime += seconds;
             time += deltaTime;
-            frameCount++;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
-            frameCount = 0;
+            time = deltaTime = 0f;
             timeScale = 1f;
         }
     }
@@ -37,9 +30,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
-
-        public override string ToString() { return $"{width} x {height} @ {refreshRate}Hz"; }
     }
 
     /// <summary>A desktop display with a fixed list of modes.</summary>
@@ -47,10 +37,10 @@ namespace UnityEngine
     {
         static readonly Resolution[] modes =
         {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-            new Resolution { width = 2560, height = 1440, refreshRate = 60 },
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1600, height = 900 },
+            new Resolution { width = 1920, height = 1080 },
+            new Resolution { width = 2560, height = 1440 },
         };
 
         public static Resolution currentResolution { get; private set; } = modes[2];
@@ -62,7 +52,7 @@ namespace UnityEngine
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            currentResolution = new Resolution { width = width, height = height, refreshRate = 60 };
+            currentResolution = new Resolution { width = width, height = height };
             fullScreen = fullscreen;
         }
     }
@@ -126,7 +116,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -139,7 +129,7 @@ namespace UnityEngine
         public static int vSyncCount { get; set; }
     }
 
-    public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
+    public enum TransparencySortMode { Default, Orthographic }
 
     /// <summary>The platform's game service; nobody is signed in unless a test says so.</summary>
     public static class Social
@@ -158,5 +148,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum OpaqueSortMode { Default, FrontToBack, NoDistanceSort }
+    public enum OpaqueSortMode { Default, FrontToBack }
 }

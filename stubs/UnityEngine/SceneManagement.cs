@@ -13,18 +13,11 @@ namespace UnityEngine.SceneManagement
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
 
-        public static readonly List<string> loadedScenes = new List<string>();
-
         public static void Register(string sceneName, Action build) { builders[sceneName] = build; }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            if (mode == LoadSceneMode.Single)
-            {
-                Host.UnloadScenes();
-                loadedScenes.Clear();
-            }
-            loadedScenes.Add(sceneName);
+            if (mode == LoadSceneMode.Single) Host.UnloadScenes();
             string previous = Host.loadingScene;
             Host.loadingScene = sceneName;
             try
@@ -68,7 +61,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             pending.Clear();
-            loadedScenes.Clear();
         }
     }
 }

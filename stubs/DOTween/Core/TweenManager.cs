@@ -12,7 +12,7 @@ namespace DG.Tweening.Core
         static TweenManager()
         {
             Host.TweenTick += () => Tick(Time.deltaTime);
-            Host.Resetting += () => KillAll(false);
+            Host.Resetting += () => KillAll();
         }
 
         internal static void Add(Tween t) { live.Add(t); }
@@ -24,19 +24,19 @@ namespace DG.Tweening.Core
             foreach (Tween t in live.ToArray()) if (!t.killed) t.Tick(dt);
         }
 
-        internal static int KillAll(bool complete)
+        internal static int KillAll()
         {
             Tween[] all = live.ToArray();
-            foreach (Tween t in all) t.Kill(complete);
+            foreach (Tween t in all) t.Kill();
             live.Clear();
             return all.Length;
         }
 
-        internal static int KillTarget(object a, object b, bool complete)
+        internal static int KillTarget(object a, object b)
         {
             int n = 0;
             foreach (Tween t in live.ToArray())
-                if (!t.killed && (ReferenceEquals(t.target, a) || ReferenceEquals(t.target, b))) { t.Kill(complete); n++; }
+                if (!t.killed && (ReferenceEquals(t.target, a) || ReferenceEquals(t.target, b))) { t.Kill(); n++; }
             return n;
         }
 
