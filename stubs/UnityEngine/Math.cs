@@ -62,7 +62,6 @@ namespace UnityEngine
                 cx * cy * sz - sx * sy * cz,
                 cx * cy * cz + sx * sy * sz);
         }
-
     }
 
     [Serializable]
