@@ -379,7 +379,7 @@ public class Game : MonoBehaviour {
     public void UndoUnlock(Unlockables unlock) {
         var unlocks = instance.gameData.player.meta.unlocks;
         if (IsUnlocked(unlock)) {
-            unlocks.Value -= unlock;
+            unlocks.Value &= ~unlock;
         }
     }
 
@@ -415,9 +415,9 @@ public class Game : MonoBehaviour {
         if (type == LogType.Exception || type == LogType.Error) {
             #if !UNITY_EDITOR
             string path = System.IO.Path.Combine(Application.persistentDataPath, "error.log");
-            System.IO.FileStream stream = System.IO.File.Open(path, System.IO.FileMode.Append);
+            System.IO.FileStream stream = System.IO.File.Open(path, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
             System.IO.StreamWriter writer = new System.IO.StreamWriter(stream);
-            writer.WriteLine(string.Format("Cat Quest v{0} {1:r}", Application.version, System.DateTime.Now));
+            writer.WriteLine(string.Format("Cat Quest v{0} {1:r}", Application.version, System.DateTime.UtcNow));
             writer.WriteLine(logString);
             writer.WriteLine(stackTrace);
             writer.Close();

@@ -34,8 +34,7 @@ public class GameStream
 			subjects.Add (typeof(T), subject);
 		}
 
-		// Events go only to the subject of their exact runtime type. They are never passed to the
-		// AllEvents subject.
+		// Events go to the subject of their exact runtime type, and to the AllEvents subject.
 		return subject.AsObservable ().Cast<IGameStreamEvent, T> ();
 	}
 
@@ -51,6 +50,7 @@ public class GameStream
 		}
 
 		subject.OnNext (e);
+		this.subject.OnNext (e);
 	}
 
 	/// <summary>

@@ -16,13 +16,13 @@ public class Logger : ILogHandler
 	/// Captured before the constructor swaps the handler, so forwarding does not recurse into this
 	/// class.
 	/// </summary>
-	private ILogger m_DefaultLogger = Debug.logger;
+	private ILogHandler m_DefaultLogger = Debug.logger.logHandler;
 
 	private Logger ()
 	{
 		var logFilePath = Path.Combine (Application.persistentDataPath, "error.log");
 
-		m_FileStream = new FileStream (logFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+		m_FileStream = new FileStream (logFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 		m_StreamWriter = new StreamWriter (m_FileStream);
 
 		Debug.logger.logHandler = this;

@@ -41,9 +41,9 @@ public class SaveUtil
 				if (onFailure != null) onFailure(new LoadError(LoadError.ErrorType.ValidationError, "Save file validation failed. It may have been tampered with."));
 				return null;
 			}
+			Patch(so);
 			if (onSuccess != null) 
 			{
-				Patch(so);
 				onSuccess(so);
 			}
 			return so;
@@ -134,6 +134,7 @@ public class SaveUtil
 
 		var hash = so.hash;
 		var salt = so.salt;
+		if (hash == null || salt == null) return false;
 		so.salt = null;
 		so.hash = null;
 

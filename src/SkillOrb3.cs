@@ -29,7 +29,7 @@ public class SkillOrb3 : MonoBehaviour
             if (this.skill != null) {
                 this.skillSprite.color = HasEnoughResource() ? enabledColor : disabledColor;
             }
-        });
+        }).AddTo(this);
     }
 
     public void SetSkill(Skill skill) {

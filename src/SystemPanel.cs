@@ -37,7 +37,8 @@ public class SystemPanel : MonoBehaviour
               }
               // The menu is redrawn even when already on the first row.
               this.UpdateMenu();
-          });
+          })
+          .AddTo(this);
 
         Game.gameStream.EventsOfType<PlayerAction>()
           .Where(a => a.type == PlayerAction.ActionType.UI_SYSTEM_DOWN && gameObject.activeInHierarchy)
@@ -47,7 +48,8 @@ public class SystemPanel : MonoBehaviour
                   Game.instance.audioManager.PlayEffect(SoundEffect.ButtonSelect);
               }
               this.UpdateMenu();
-          });
+          })
+          .AddTo(this);
 
         Game.gameStream.EventsOfType<PlayerAction>()
        .Where(a => a.type == PlayerAction.ActionType.UI_SYSTEM_ENTER && gameObject.activeInHierarchy)
@@ -97,7 +99,8 @@ public class SystemPanel : MonoBehaviour
                
 
            }
-       });
+       })
+       .AddTo(this);
 
         int count = this.options.Count;
         for (int i = 0; i < count; i++) {

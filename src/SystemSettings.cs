@@ -47,6 +47,7 @@ public class SystemSettings {
     }
     IsPowerSaving = PlayerPrefs.GetInt(PowerSaving) == 1;
     IsMusicMuted = PlayerPrefs.GetInt(MusicMuted) == 1;
+    IsPerformanceModeOn = PlayerPrefs.GetInt(PerformanceMode) == 1;
     int flags = PlayerPrefs.GetInt(Flags);
     IsFacebookLiked = (flags & FacebookLiked) != 0;
     IsFacebookRewardClaimed = (flags & FacebookRewardClaimed) != 0;
@@ -65,7 +66,7 @@ public class SystemSettings {
     PlayerPrefs.SetInt(WindowMode, IsFullScreen ? 1 : 0);
     PlayerPrefs.SetInt(PowerSaving, IsPowerSaving ? 1 : 0);
     PlayerPrefs.SetInt(MusicMuted, IsMusicMuted ? 1 : 0);
-    // Performance mode and language are written here but not read back by the constructor.
+    // Language is written here but not read back by the constructor.
     PlayerPrefs.SetInt(PerformanceMode, IsPerformanceModeOn ? 1 : 0);
     PlayerPrefs.SetString(Language, LocalizationManager.instance.currentLanguage);
 

@@ -6,15 +6,17 @@ using Xunit;
 public class GameStreamTests
 {
     [Fact]
-    public void EventReachesOnlySubscribersOfItsExactType()
+    public void EventReachesSubscribersOfItsExactTypeAndAllEvents()
     {
         var stream = new GameStream();
         var quests = new List<QuestEvent>();
         var saves = 0;
         var all = 0;
+        var any = 0;
         stream.EventsOfType<QuestEvent>().Subscribe(e => quests.Add(e));
         stream.EventsOfType<SaveEvent>().Subscribe(e => saves++);
         stream.EventsOfType<IGameStreamEvent>().Subscribe(e => all++);
+        stream.AllEvents().Subscribe(e => any++);
 
         stream.Publish(new QuestEvent { type = QuestEvent.EventType.QUESTLINE_COMPLETE });
         stream.Publish(new QuestEvent { type = QuestEvent.EventType.QUEST_COMPLETE });
@@ -22,6 +24,7 @@ public class GameStreamTests
         Assert.Equal(new[] { QuestEvent.EventType.QUESTLINE_COMPLETE, QuestEvent.EventType.QUEST_COMPLETE }, quests.ConvertAll(e => e.type));
         Assert.Equal(0, saves);
         Assert.Equal(0, all);
+        Assert.Equal(2, any);
     }
 }
 

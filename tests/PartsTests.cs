@@ -86,6 +86,35 @@ public class PartsTests : GameTest
         Assert.False(go.activeSelf);
         orb.SetSelected(true);
         Assert.False(ring.gameObject.activeSelf);
+
+        // A destroyed orb no longer follows the mana.
+        orb.SetSkill(game.skillManager.GetSkill("Skill_Flame"));
+        UnityEngine.Object.Destroy(go);
+        mana.Value = 20;
+        Assert.Equal(grey, icon.color);
+    }
+
+    [Fact]
+    public void LoggerForwardsToTheHandlerItReplaced()
+    {
+        ILogHandler engine = Debug.logger.logHandler;
+        var seen = new System.Collections.Generic.List<string>();
+        Application.logMessageReceived += (message, stack, type) => seen.Add(message);
+        try
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Logger).TypeHandle);
+            Debug.Log("forwarded");
+            Assert.Equal(new[] { "forwarded" }, seen);
+
+            // The game's own error log opens the file that the logger holds.
+            StartGame();
+            Debug.LogError("logged");
+            Assert.Contains("logged", System.IO.File.ReadAllText(System.IO.Path.Combine(dataDir, "error.log")));
+        }
+        finally
+        {
+            Debug.logger.logHandler = engine;
+        }
     }
 
     // ControllerGlyphs: entry 0 is a pad with glyphs for elements 0 and 1, entry 1 a stick with

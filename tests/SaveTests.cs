@@ -123,6 +123,7 @@ public class SaveTests : GameTest
             .Invoke(null, new object[] { JsonUtility.ToJson(so, true), "0a1b" });
         so.salt = "0a1b";
         File.WriteAllText(SavePath(), JsonUtility.ToJson(so, true));
+        Assert.Equal(-1, SaveUtil.Load("save.dat").sideQuestSubIndex);
 
         game = StartGame();
         game.saveManager.LoadSavedGame();
@@ -202,12 +203,12 @@ public class SaveTests : GameTest
         Assert.Equal((1280, 720), (settings.Resolution.width, settings.Resolution.height));
 
         settings.Resolution = new Resolution { width = 1600, height = 900 };
-        settings.IsPowerSaving = settings.IsMusicMuted = settings.IsFacebookLiked = settings.IsTwitterRewardClaimed = true;
+        settings.IsPowerSaving = settings.IsMusicMuted = settings.IsFacebookLiked = settings.IsTwitterRewardClaimed = settings.IsPerformanceModeOn = true;
         settings.SaveSettings();
         Assert.Equal(1 | 4096, PlayerPrefs.GetInt(SystemSettings.Flags));
 
         SystemSettings read = StartGame().settings;
-        Assert.Equal((1600, 900, false, true, true), (read.Resolution.width, read.Resolution.height, read.IsFullScreen, read.IsPowerSaving, read.IsMusicMuted));
+        Assert.Equal((1600, 900, false, true, true, true), (read.Resolution.width, read.Resolution.height, read.IsFullScreen, read.IsPowerSaving, read.IsMusicMuted, read.IsPerformanceModeOn));
         Assert.Equal((true, false, false, true), (read.IsFacebookLiked, read.IsFacebookRewardClaimed, read.IsTwitterFollowed, read.IsTwitterRewardClaimed));
     }
 }

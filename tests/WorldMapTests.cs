@@ -160,5 +160,11 @@ public class WorldMapTests : GameTest
         Assert.Equal(2, events.FindAll(e => e.type == SystemEvent.EventType.SCENE_ACTIVATED).Count);
         Assert.Equal("Cutscene_LeaveFoundersIsle", game.sceneManager.currentScene.name);
         Assert.NotNull(Find<MainWorldMap>());
+
+        // Gone with the world map: no push from the title.
+        ChangeScene("Title");
+        Game.gameStream.Publish(new QuestEvent { type = QuestEvent.EventType.QUESTLINE_COMPLETE });
+        Host.Run(0.1f);
+        Assert.Equal("Title", game.sceneManager.currentScene.name);
     }
 }
