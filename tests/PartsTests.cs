@@ -109,7 +109,7 @@ public class PartsTests : GameTest
             // The game's own error log opens the file that the logger holds.
             StartGame();
             Debug.LogError("logged");
-            Assert.Contains("logged", System.IO.File.ReadAllText(System.IO.Path.Combine(dataDir, "error.log")));
+            Assert.Contains("logged", System.IO.File.ReadAllText(SavePath("error.log")));
         }
         finally
         {
