@@ -17,7 +17,7 @@ public class SaveObject : SaveObjectV2
 	public SaveObject()
 	{
 		// Overrides the version number that the older layouts would leave.
-		version = 3;
+		version = SaveUtil.SaveObjectVersion;
 	}
 }
 
