@@ -95,14 +95,13 @@ public class Title : MonoBehaviour
 
         }
 
-        var d = HGroup.transform;
-        // One divider is placed at each entry's sibling index, except the first, which puts it
-        // just before that entry. With three entries this makes two dividers.
+        // A divider goes just before each entry but the first, at that entry's sibling index. With
+        // three entries this makes two dividers.
         for (int i = texts.Count - 1; i > 0; i--)
         {
-            var s = texts[i].transform.GetSiblingIndex();
-            var v = GameObject.Instantiate(HGroupDividerPrefab, HGroup.transform);
-            v.transform.SetSiblingIndex(s);
+            var siblingIndex = texts[i].transform.GetSiblingIndex();
+            var divider = GameObject.Instantiate(HGroupDividerPrefab, HGroup.transform);
+            divider.transform.SetSiblingIndex(siblingIndex);
         }
 
         Game.instance.input.HasController.Subscribe(v =>
