@@ -217,11 +217,11 @@ public class LocalizationManager : MonoBehaviour
 		int index = -1;
 
 		// Removes only the first binding for this text component.
-		for (int i = bindings.Count, j = 0; j < i; j++)
+		for (int count = bindings.Count, i = 0; i < count; i++)
 		{
-			if (bindings[j].tmp == tmp)
+			if (bindings[i].tmp == tmp)
 			{
-				index = j;
+				index = i;
 
 				break;
 			}
