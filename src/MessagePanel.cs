@@ -92,7 +92,7 @@ public class MessagePanel : MonoBehaviour
         this.block = block;
         this.index = 0;
         this.ended = false;
-        this.SetData(block.lines[this.index].ToString()); // Set the first line of the block
+        this.SetData(block.lines[this.index]); // Set the first line of the block
 
         Game.gameStream.Publish(new PanelSystemEvent() { type= PanelSystemEvent.EventType.MESSAGE_SHOWN });
     }
@@ -146,7 +146,7 @@ public class MessagePanel : MonoBehaviour
 			if(!ended)
 			{
 				index++;
-				SetData(block.lines[index].ToString());
+				SetData(block.lines[index]);
 				Game.gameStream.Publish(new PanelSystemEvent() { type = PanelSystemEvent.EventType.MESSAGE_SHOWN });
 			}
 		}

@@ -33,7 +33,6 @@ public class SaveManager : MonoBehaviour
 		IsSavedGame = false;
 
 		var gameStream = Game.gameStream;
-		var data = Game.instance.gameData;
 
 		gameStream
 			.EventsOfType<PlayerEvent>()
@@ -247,7 +246,7 @@ public class SaveManager : MonoBehaviour
 		).ToArray();
 
 		// Copies the array, so later equipment changes don't alter the save until the next update.
-		so.equipmentEquipped = data.player.equipment.equipped.Select(i => i).ToArray();
+		so.equipmentEquipped = data.player.equipment.equipped.ToArray();
 
 		IsDirty = true;
 	}
@@ -534,9 +533,7 @@ public class SaveManager : MonoBehaviour
 
 	void ResetSaveObject(SaveObject saveObject)
 	{
-		var data = Game.instance.gameData;
-		var static_data = Game.instance.staticGameData;
-		var gameValues = static_data.values;
+		var gameValues = Game.instance.staticGameData.values;
 
 		saveObject.level = 1;
 		saveObject.xp = 0;

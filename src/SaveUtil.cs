@@ -181,10 +181,7 @@ public class SaveUtil
 
 	public static String GetPersistentDataPath()
 	{
-		string path = null;
-
-		path = Application.persistentDataPath;
-		return path;
+		return Application.persistentDataPath;
 	}
 
 	// inner classes
