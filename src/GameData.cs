@@ -31,7 +31,7 @@ public class CurrencyData
 public class CombatData
 {
 	/// <summary>
-	/// IntStat arguments appear to be the starting value then the lower and upper bound.
+	/// IntStat arguments are the starting value, then the lower and upper bound.
 	/// </summary>
 	public IntStat defence = new IntStat (0, 0, int.MaxValue);
 	public IntStat hp = new IntStat (0, 1, int.MaxValue);
