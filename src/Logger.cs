@@ -16,7 +16,7 @@ public class Logger : ILogHandler
 	/// Captured before the constructor swaps the handler, so forwarding does not recurse into this
 	/// class.
 	/// </summary>
-	private ILogHandler m_DefaultLogger = Debug.logger.logHandler;
+	private ILogHandler m_DefaultLogHandler = Debug.logger.logHandler;
 
 	private Logger ()
 	{
@@ -31,11 +31,11 @@ public class Logger : ILogHandler
 	public void LogFormat (LogType logType, Object context, string format, params object[] args)
 	{
 		// Only forwards to the previous handler; the file writer is never written to here.
-		m_DefaultLogger.LogFormat (logType, context, format, args);
+		m_DefaultLogHandler.LogFormat (logType, context, format, args);
 	}
 
 	public void LogException (System.Exception exception, Object context)
 	{
-		m_DefaultLogger.LogException (exception, context);
+		m_DefaultLogHandler.LogException (exception, context);
 	}
 }
